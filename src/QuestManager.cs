@@ -41,7 +41,7 @@ public class QuestManager : MyTools.MonoSingleton<QuestManager> {
     public void QuestCheck(Quests.QuestType type, string name, int num = 1)
 	{
         // Quest progress only counts in free mode; other modes leave the quests untouched.
-        if (UserPrefs.mode != GameMode.Free_Mode)
+        if (UserPrefs.mode != MainMenu.Mode.WildPlay)
         {
             return;
         }

@@ -104,7 +104,7 @@ public class RushroomSpawner : MyTools.MonoSingleton<RushroomSpawner> {
                 break;
         }
         // Map markers are refreshed only in free mode, where quests are active.
-        if (UserPrefs.mode == GameMode.Free_Mode)
+        if (UserPrefs.mode == MainMenu.Mode.WildPlay)
         {
             MyTools.MonoSingleton<SetTargetInMap>.Instance().SetQuestTargetOnMap();
         }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
-using MyTools.Data;
-using UnityEngine.EventSystems;
 
 public class SettingUI : MonoBehaviour
 {

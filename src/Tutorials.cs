@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using MyTools.Data;
 using CTRL;
 
 public class Tutorials : MonoBehaviour
@@ -12,9 +11,9 @@ public class Tutorials : MonoBehaviour
 
     void Start()
     {
-        // Runs only once, in Story mode. Otherwise the object removes itself and Init never hides
+        // Runs only once, in WildPlay mode. Otherwise the object removes itself and Init never hides
         // anything.
-        if (UserPrefs.mode != MainMenu.Mode.Story || UserPrefs.isMenuTutorialFinished == true)
+        if (UserPrefs.mode != MainMenu.Mode.WildPlay || UserPrefs.isMenuTutorialFinished == true)
         {
             Destroy(gameObject);
             return;

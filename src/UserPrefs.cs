@@ -61,6 +61,14 @@ public class UserPrefs : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The persistent object writes the whole record when the application quits.
+    /// </summary>
+    void OnApplicationQuit()
+    {
+        Save();
+    }
+
     public static float extraRate = 1;
     public static bool isUpgrade = false;
     

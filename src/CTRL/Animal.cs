@@ -1,6 +1,6 @@
 using UnityEngine;
 using CTRL;
-using Quests;
+using static Quests;
 
 namespace CTRL
 {

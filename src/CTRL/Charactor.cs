@@ -4,7 +4,7 @@ using UnityEngine;
 using MyTools;
 using Utility;
 using CTRL;
-using Quests;
+using static Quests;
 namespace CTRL
 {
     /// <summary>
@@ -289,6 +289,8 @@ namespace CTRL
 
 
                 ishit = true;
+                // Once hit, seeing the player makes it pursue instead of flee.
+                isAttacked = true;
                 //hp 닳아갑니다
                 SetHealth(GetHealth() - damageAmount);
                 Invoke("ResetHit", 1f);

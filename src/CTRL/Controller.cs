@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using MyTools;
-using Quests;
+using static Quests;
 using UnityEngine;
 using CrossPlatForm;
 using UnityEngine.UI;

@@ -63,9 +63,9 @@ namespace CTRL
                 MonoSingleton<UIReferenceManager>.Instance().HideButton("Sprint");
                 MonoSingleton<UIReferenceManager>.Instance().HideButton("JumpAttack");
                 canDrink = true;
-                // The drink tutorial fires at most once per component lifetime, only in Normal
+                // The drink tutorial fires at most once per component lifetime, only in WildPlay
                 // mode and until its finished flag is set.
-                if(!once && !UserPrefs.isDrinkFinished && UserPrefs.mode == Mode.Normal)
+                if(!once && !UserPrefs.isDrinkFinished && UserPrefs.mode == MainMenu.Mode.WildPlay)
                 {
                     MonoSingleton<OtherTutorials>.Instance().OnStartTutorial(OtherTutorials.TutorialType.Drink);
                     once = true;

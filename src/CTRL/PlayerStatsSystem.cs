@@ -125,8 +125,8 @@ namespace CTRL
             }
             curThirst -= value;
             // Need-drink tutorial fires once when thirst falls below half, e.g. under 50 of 100,
-            // in Normal mode only.
-            if(!once && UserPrefs.mode == Mode.Normal && !UserPrefs.isNeedDrinkFinished && curThirst < maxThirst*0.5f)
+            // in WildPlay mode only.
+            if(!once && UserPrefs.mode == MainMenu.Mode.WildPlay && !UserPrefs.isNeedDrinkFinished && curThirst < maxThirst*0.5f)
             {
                 MonoSingleton<OtherTutorials>.Instance().OnStartTutorial(OtherTutorials.TutorialType.NeedDrink);
                 once = true;
