@@ -215,11 +215,16 @@ namespace Example
             terrain.layer = LayerMask.NameToLayer("Terrain");
             Add<Terrain>(terrain);
 
-            GameObject water = Obj("Water", null, 400, 0, 330);
+            GameObject water = Obj("Water", null, 420, 0, 380);
             water.tag = "Water";
             Collider<BoxCollider>(water, true, Vector3.zero).size = new Vector3(20, 4, 20);
 
-            // Managers first: their Awake prepares what the spawners use.
+            // The HUD's manager first: its Start hides the HUD before GameManager.Start may show it.
+            Transform canvas = Canvas(0.005f).transform;
+            GameObject uiObject = Panel("UI", canvas);
+            UIReferenceManager ui = Add<UIReferenceManager>(uiObject);
+
+            // Managers before the spawners: their Awake prepares what the spawners use.
             GameObject managers = Obj("Managers", null);
             GameManager game = Add<GameManager>(Obj("GameManager", managers.transform));
             game.delay = 1;
@@ -237,7 +242,6 @@ namespace Example
             game.Player = player;
             follow.target = player.transform.Find("FollowTarget");
 
-            Transform canvas = Canvas(0.005f).transform;
             GameObject uiCamera = Obj("UICamera", canvas);
             uiCamera.tag = "UICamera";
             Add<Camera>(uiCamera);
@@ -246,8 +250,6 @@ namespace Example
             GameObject hud = Panel("InGameHud", canvas);
             hud.tag = "InGameHud";
 
-            GameObject uiObject = Panel("UI", canvas);
-            UIReferenceManager ui = Add<UIReferenceManager>(uiObject);
             ui.ingamehud = hud;
             ui.LevelMgr = Hud(ui, player, quest);
 
@@ -308,9 +310,8 @@ namespace Example
             GameObject player = Obj("Player", null, 400, 0, 380);
             player.tag = "Player";
             Add<Rigidbody>(player);
-            Collider<CapsuleCollider>(player, false, new Vector3(0, 1, 0));
-            CapsuleCollider reach = Collider<CapsuleCollider>(player, true, new Vector3(0, 1, 0));
-            reach.radius = 2;
+            // One trigger capsule: it reaches bodies, water and mushrooms.
+            Collider<CapsuleCollider>(player, true, new Vector3(0, 1, 0)).radius = 2;
             Add<Animator>(player);
             Add<PlayerHealthSystem>(player);
             Add<PlayerStatsSystem>(player);
@@ -487,7 +488,7 @@ namespace Example
             Resources.Register("UI/ShortOfCoins", () =>
             {
                 PopUp popup = Popup("ShortOfCoins");
-                popup.Xp.text = "You are short of meat.";
+                Label("Message", popup.transform, "You are short of meat.");
                 Btn("OK", popup.transform, popup, "OnButtonPress", "OK");
                 return popup.gameObject;
             });

@@ -116,6 +116,7 @@ namespace CTRL
                 {
                     curHealth = maxHealth;
                 }
+                player.SetHealth(curHealth);
             }
         }
 

@@ -84,7 +84,11 @@ namespace UnityEngine
         // Resets the engine's state, as a fresh launch of the program would find it.
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) go.destroyed = true;
+            foreach (GameObject go in objects.ToArray())
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             invokes.Clear();
             routines.Clear();
