@@ -289,7 +289,7 @@ namespace Example
             };
 
             // Spawner areas, each with its blip on the big map.
-            Vector3[] areas = { new Vector3(400, 0, 410), new Vector3(440, 0, 380), new Vector3(360, 0, 380) };
+            Vector3[] areas = { new Vector3(400, 0, 392), new Vector3(440, 0, 380), new Vector3(360, 0, 380) };
             LevelMap map = ui.Map.GetComponent<LevelMap>();
             map.maps = new LevelMap.TTTMap[Animals.Length];
             for (int i = 0; i < Animals.Length; i++)

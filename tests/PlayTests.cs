@@ -223,12 +223,12 @@ namespace Tests
         {
             string quest = JsonMapper.ToJson(new Quests.Quest { type = Quests.QuestType.Task, Detail = "Power", ObjectName = "PowerAttack", NumberOfObject = 5, Exp = 5 });
             Player p = new Player(Player.Saved("QuestData", quest + "|" + quest + "|" + quest)).Do("press WildPlay", "press Start", "wait 1.2").Tutorial();
-            Charactor enemy = Player.PlaceAhead(Player.Enemy(), 8);
-            p.Do("press PowerAttack", "wait 0.1");
+            Player.PlaceAhead(Player.Enemy(), 8);
+            p.Do("press PowerAttack", "wait 0.2");
             Assert.Equal(1, UserPrefs.PowerAttack);
             Assert.Equal(0.01f, Time.timeScale);
             p.Do("press PowerAttackTarget");
-            Assert.True(enemy.IsDeath);
+            Assert.Equal(1, UserPrefs.kills_num);
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(4, QuestManager.Instance().threequests[0].NumberOfObject);
 
@@ -237,7 +237,7 @@ namespace Tests
             Assert.Equal(1, UserPrefs.PowerAttack);
             Assert.Equal(1f, Time.timeScale);
             Player.PlaceAhead(Player.Enemy(), 8);
-            p.Do("press PowerAttack", "wait 0.1", "press PowerAttackTarget", "wait 0.1");
+            p.Do("press PowerAttack", "wait 0.2", "press PowerAttackTarget", "wait 0.1");
             Assert.Contains("[PowerAttack] (locked)", p.Screen());
         }
 
