@@ -48,6 +48,7 @@ namespace Example
         }
 
         static Dictionary<FieldInfo, object> initial;
+        int errorsShown;
 
         public bool Quitted { get; private set; }
 
@@ -185,8 +186,8 @@ namespace Example
             }
             if (Agent.Instance().shown.Count > 0) sb.AppendLine("Ads: " + string.Join(", ", Agent.Instance().shown));
             Agent.Instance().shown.Clear();
-            foreach (Exception e in Engine.errors) sb.AppendLine("Error: " + e.Message);
-            Engine.errors.Clear();
+            foreach (Exception e in Engine.errors.Skip(errorsShown)) sb.AppendLine("Error: " + e.Message);
+            errorsShown = Engine.errors.Count;
             return sb.ToString().TrimEnd();
         }
 
@@ -233,7 +234,7 @@ namespace Example
                 double bearing = Math.Atan2(f.z * d.x - f.x * d.z, f.x * d.x + f.z * d.z) * 180 / Math.PI;
                 string line = "  " + t.name + " (" + t.tag + ") " + new Vector2(d.x, d.z).magnitude.ToString("F1", c) + " m, bearing " + bearing.ToString("F0", c);
                 Charactor a = t.GetComponent<Charactor>();
-                if (a != null) line += ", " + (a.isActive ? a.curState.ToString() : "asleep") + ", health " + a.GetHealth().ToString("F0", c);
+                if (a != null) line += ", " + (a.IsDeath ? "dead" : a.isActive ? a.curState.ToString() : "asleep") + ", health " + a.GetHealth().ToString("F0", c);
                 sb.AppendLine(line);
             }
         }

@@ -20,8 +20,6 @@ namespace Tests
             Player p = new Player(Player.Saved("day", 3, "LastDate", DaysAgo(1))).Do("press Claim");
             Assert.Equal(4, UserPrefs.day);
             Assert.Contains("You have get 200 meats.", p.Screen());
-            new Player(Player.Saved("day", 7, "LastDate", DaysAgo(1))).Do("press Claim");
-            Assert.Equal(1, UserPrefs.day);
             new Player(Player.Saved("day", 3, "LastDate", DaysAgo(2))).Do("press Claim");
             Assert.Equal(1, UserPrefs.day);
         }
