@@ -132,7 +132,6 @@ namespace UnityEngine
             NavMeshAgent.StepAll(dt);
             Send("LateUpdate");
             RunDestroys();
-            Input.EndFrame();
         }
 
         public static void RunSeconds(float seconds)
@@ -482,17 +481,13 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static readonly List<string> lines = new List<string>();
-
         public static void Log(object message)
         {
-            lines.Add(message + "");
             Console.Error.WriteLine(message);
         }
 
         public static void LogError(object message)
         {
-            lines.Add("Error: " + message);
             Console.Error.WriteLine("Error: " + message);
         }
     }

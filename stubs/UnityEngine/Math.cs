@@ -19,7 +19,6 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
@@ -259,8 +258,6 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static float Min(float a, float b) { return Math.Min(a, b); }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
@@ -294,8 +291,6 @@ namespace UnityEngine
             return min + (float)random.NextDouble() * (max - min);
         }
 
-        public static float value { get { return (float)random.NextDouble(); } }
-
         public static Vector3 insideUnitSphere
         {
             get
@@ -322,7 +317,6 @@ namespace UnityEngine
         }
 
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
     }
 
     public struct Rect
@@ -380,7 +374,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
     }
 

@@ -58,15 +58,13 @@ namespace UnityEngine
         public static void SetTouches(params Vector2[] positions)
         {
             touches.Clear();
-            for (int i = 0; i < positions.Length; i++) touches.Add(new Touch { fingerId = i, position = positions[i] });
+            foreach (Vector2 p in positions) touches.Add(new Touch { position = p });
         }
 
         internal static void Clear()
         {
             touches.Clear();
         }
-
-        internal static void EndFrame() { }
     }
 
     // The UI is laid out in screen units centred on the screen.
@@ -156,7 +154,6 @@ namespace UnityEngine
         public float startRotation;
         public float simulated;
 
-        public void Play() { simulated = 0f; }
         public void Stop() { }
         public void Simulate(float t) { simulated = t; }
     }
