@@ -251,7 +251,6 @@ public class GameManager:MonoSingleton<GameManager> {
                 Time.timeScale = 1;
                 Agent.Instance().ShowPassLevelAD();
                 NextLevel();
-                Application.LoadLevel(1);
                 break;
             }
             case "Upgrade": {
@@ -301,6 +300,7 @@ public class GameManager:MonoSingleton<GameManager> {
         }
         UserPrefs.selectedLevelIndex++;
         gamestate = GameState.None;
+        Application.LoadLevel(1);
     }
 
     public void SpecialAttackButtons() {

@@ -55,6 +55,7 @@ public class UIReferenceManager : MonoSingleton<UIReferenceManager>{
 
 	public void HideMap(){
 		if (Map.activeInHierarchy) {
+			Camera.main.GetComponent<TouchCamera> ().TouchActive ();
 			Map.SetActive (false);
 		}
 	}

@@ -20,8 +20,8 @@ public class UserPrefs : MonoBehaviour
     public static bool isPowerAttackFinished = false;
     public static bool isNeedDrinkFinished = false;
     public static bool isDrinkFinished = false;
-    public static bool isMusic = true;
-    public static bool isSound = true;
+    public static bool isMusic = false;
+    public static bool isSound = false;
 
     public static int PowerAttack = 2;
     

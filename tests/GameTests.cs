@@ -39,6 +39,13 @@ namespace Tests
             p.Do("press Attack");
             Assert.Equal(before - UserPrefs.CalDamage(), enemy.GetHealth());
             Assert.Contains("EnemyHealthBar", p.Screen());
+            // The bar goes 6 s after the last hit.
+            p.Do("wait 1.1");
+            Player.PlaceAhead(enemy, 3);
+            p.Do("press Attack", "wait 5.9");
+            Assert.Contains("EnemyHealthBar", p.Screen());
+            p.Do("wait 0.2");
+            Assert.DoesNotContain("EnemyHealthBar", p.Screen());
         }
 
         [Fact]

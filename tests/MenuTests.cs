@@ -115,6 +115,8 @@ namespace Tests
             Player p = new Player().Do("press Claim", "press OK", "press Plus", "wait 0.6", "press SettingBtn", "slider SoundSlider 0.4", "slider MusicSlider 0.3");
             Assert.Equal(0.4f, UserPrefs.sound_volume);
             Assert.Contains("Music playing on BGMusic, volume 0.30", p.Screen());
+            // A first launch is not muted.
+            Assert.DoesNotContain("muted", p.Screen());
             p.Do("press MusicOff");
             Assert.False(UserPrefs.isMusic);
             Assert.Contains("Music playing on BGMusic, volume 0.00", p.Screen());

@@ -275,12 +275,16 @@ namespace Tests
         [Fact]
         public void PauseContinueAndNavigation()
         {
-            Player p = new Player().WildPlay().Tutorial().Do("press Pause", "wait 0.6");
+            Player p = new Player().WildPlay().Tutorial().Do("press Map", "press Pause", "wait 0.6");
             Assert.Equal(0f, Time.timeScale);
             Assert.Contains("PausePnl", p.Screen());
+            Assert.DoesNotContain("BigMap", p.Screen());
             p.Do("press Continue", "wait 0.6");
             Assert.Equal(1f, Time.timeScale);
             Assert.DoesNotContain("PausePnl", p.Screen());
+            // Pause closed the map, so camera touch is back.
+            p.Do("touch 400 240", "touch 460 240", "untouch");
+            Assert.NotEqual(0f, Camera.main.GetComponent<SmoothFollow>().RotationY);
             p.Do("press Quest");
             Assert.Contains("QuestPnl", p.Screen());
             p.Do("press Quest", "press Pause", "wait 0.6", "press RePlay");

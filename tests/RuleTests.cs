@@ -99,6 +99,15 @@ namespace Tests
         }
 
         [Fact]
+        public void NextLevelAfterTheLastLevelOpensTheMenu()
+        {
+            Player p = new Player(Player.Saved("maxlevel", 3)).Do("press Adventrues", "wait 0.6", "press Level3", "wait 0.6", "press Continue", "wait 1.2");
+            p.KillAhead(Player.Enemy("long2")).Do("wait 1.6", "press NextLevel", "wait 0.6");
+            Assert.Equal(0, Application.loadedLevel);
+            Assert.Equal(3, UserPrefs.selectedLevelIndex);
+        }
+
+        [Fact]
         public void SprintEndsWhenStaminaRunsOut()
         {
             Player p = new Player().WildPlay().Tutorial().Do("press Sprint");

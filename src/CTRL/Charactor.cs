@@ -274,8 +274,8 @@ namespace CTRL
                 PlaySound();
                 CancelInvoke("DestroyHealthSystem");
 
-                // Each animal gets only one bar. A new bar is scheduled to disappear after 6
-                // seconds.
+                // Each animal gets only one bar. Each hit schedules it to disappear 6 seconds
+                // later.
                 if (healthSystem == null)//조건 걸어주어서 한마리는 
                 {
                     //1.좌표에 에서 메세지를 인스턴시에이트가 되는지
@@ -284,8 +284,8 @@ namespace CTRL
                     healthSystem = prefab.transform.GetChild(0).GetComponent<HealthSystem>();
                     healthSystem.target = this.transform;
                     healthSystem.offset = HealthBarDisplayHeight;
-                    Invoke("DestroyHealthSystem", 6);
                 }
+                Invoke("DestroyHealthSystem", 6);
 
 
                 ishit = true;
