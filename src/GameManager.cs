@@ -289,6 +289,7 @@ public class GameManager:MonoSingleton<GameManager> {
         Time.timeScale = 1;
         Destroy(UIReferenceManager.Instance().FreeView,.1f);
         UserPrefs.extraRate = 1.2f;
+        gamestate = GameState.Running;
         Debug.Log(UserPrefs.extraRate);
     }
 

@@ -82,10 +82,10 @@ public class Patrol : NavMeshMovement
             if (waypointReachedTime + waypointPauseDuration <= Time.time)
             {
                 // Random mode picks any other waypoint. Ordered mode wraps around, e.g. with 4
-                // waypoints index 3 goes to 0.
+                // waypoints index 3 goes to 0; with none the index stays 0.
                 if (randomPatrol)
                 {
-                    if(waypoints.Count == 1)
+                    if(waypoints.Count <= 1)
                     {
                         waypointIndex = 0;
                     }
@@ -95,7 +95,7 @@ public class Patrol : NavMeshMovement
                         while (true)
                         {
                             // This loop ends only when there are at least two waypoints, which the
-                            // Count == 1 branch ensures. The current index is never picked twice
+                            // Count <= 1 branch ensures. The current index is never picked twice
                             // in a row.
                             int random = Random.Range(0, waypoints.Count);
                             if (random != waypointIndex)
@@ -106,7 +106,7 @@ public class Patrol : NavMeshMovement
                         }
                     }
                 }
-                else { waypointIndex = (waypointIndex + 1) % waypoints.Count; }
+                else { waypointIndex = (waypointIndex + 1) % Mathf.Max(waypoints.Count, 1); }
                 animator.SetFloat(paramaterName, WalkfloatValue);
                 SetDestination(Target());
                 // Reset the marker so the pause starts over at the next waypoint.

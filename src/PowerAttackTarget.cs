@@ -40,9 +40,9 @@ public class PowerAttackTarget : MonoBehaviour {
         TargetMarkImage = GetComponent<Image>();
         if (Target.transform.parent != null)
         {
-            // With a parent, the child's world position goes through the parent's
-            // InverseTransformVector before projection; Update repeats the same two branches.
-            Tposition = Camera.main.WorldToScreenPoint(Target.transform.parent.transform.InverseTransformVector(Target.transform.FindChild(inSidePlacement).transform.position));
+            // The child's position is already in world space, with or without a parent; Update
+            // repeats the same two branches.
+            Tposition = Camera.main.WorldToScreenPoint(Target.transform.FindChild(inSidePlacement).transform.position);
         }
         else
         {
@@ -56,7 +56,7 @@ public class PowerAttackTarget : MonoBehaviour {
         {
             if (Target.transform.parent != null)
             {
-                Tposition = Camera.main.WorldToScreenPoint(Target.transform.parent.transform.InverseTransformVector(Target.transform.FindChild(inSidePlacement).transform.position));
+                Tposition = Camera.main.WorldToScreenPoint(Target.transform.FindChild(inSidePlacement).transform.position);
             }
             else
             {

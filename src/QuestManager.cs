@@ -64,6 +64,8 @@ public class QuestManager : MyTools.MonoSingleton<QuestManager> {
                     times++;
 					StartCoroutine(GetQuestCompletePrize(threequests[i].Exp));  
 					ResetQuest(i);
+                    // Counted here, so a second completion in this check takes the next fixed quest.
+                    UserPrefs.QuestCompleted++;
                     MyTools.MonoSingleton<SetTargetInMap>.Instance().SetQuestTargetOnMap();
 				}
 				stats.UpdateTast();
@@ -93,7 +95,6 @@ public class QuestManager : MyTools.MonoSingleton<QuestManager> {
         {
             //create popu and update exp
             value = MyTools.MonoSingleton<UIReferenceManager>.Instance().Instantiate("UI/Quest Complete");
-            UserPrefs.QuestCompleted++;
             MyTools.Singleton<SaveManager>.Instance().SetInt("QuestCompleted", UserPrefs.QuestCompleted);
             MyTools.MonoSingleton<SoundManager>.Instance().playGameEffectSound("QuestComplete");
             value.GetComponent<PopUp>().Value = exps;

@@ -28,7 +28,5 @@ public class ResourceManager : MyTools.MonoSingleton<ResourceManager> {
 	public void ClearBuffer()
 	{
 		resourcesBuffers.Clear();
-		// After ClearBuffer the dictionary is null, so any later Load throws.
-		resourcesBuffers = null;
 	}
 }

@@ -401,11 +401,12 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
 
     public void ChangeAllSountVolumn(float volumn)
     {
-        // Volume goes to every collected source, including the background one, before music volume
-        // is set separately.
+        // Volume goes to every collected source except the background one, whose volume is the
+        // music volume.
         for (int i = 0; i < AllOtherSoundEffect.Length; i++)
         {
-            AllOtherSoundEffect[i].volume = volumn;
+            if (AllOtherSoundEffect[i] != BackgroundSoundSource)
+                AllOtherSoundEffect[i].volume = volumn;
         }
 
         gamePlayEffectsSource.volume = volumn;

@@ -62,8 +62,8 @@ public class TouchCamera : MonoBehaviour
                     {
                         // Higher damping while dragging makes rotation track the finger closely.
                         this.component.rotationDamping = 10f;
-                        // The oldTouchPositions[0] baseline is not updated in this branch, so the
-                        // offset is measured from the touch's starting point each frame.
+                        // The offset is measured from the last frame's touch, so a finger held
+                        // still leaves the camera still.
                         this.component.RotationY += (temp.x - this.oldTouchPositions[0].value.x) / 60f;
                         // Height only moves while inside 1..15 and is then clamped, so an
                         // overshoot cannot stick outside the range.
@@ -79,6 +79,7 @@ public class TouchCamera : MonoBehaviour
                         {
                             this.component.height = 15f;
                         }
+                        this.oldTouchPositions[0] = new Vector2Value(temp);
                     }
                 }
 			}

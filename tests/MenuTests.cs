@@ -117,6 +117,9 @@ namespace Tests
             Assert.Contains("Music playing on BGMusic, volume 0.30", p.Screen());
             // A first launch is not muted.
             Assert.DoesNotContain("muted", p.Screen());
+            // The effects volume leaves the music alone.
+            p.Do("slider SoundSlider 0.5");
+            Assert.Contains("Music playing on BGMusic, volume 0.30", p.Screen());
             p.Do("press MusicOff");
             Assert.False(UserPrefs.isMusic);
             Assert.Contains("Music playing on BGMusic, volume 0.00", p.Screen());

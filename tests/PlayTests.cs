@@ -59,9 +59,13 @@ namespace Tests
             Assert.True(Player.Me.PlayerStats.curStamina < Player.Me.PlayerStats.maxStamina);
             Camera camera = Camera.main;
             Assert.InRange(Vector3.Distance(camera.transform.position, Player.Me.transform.position), 9f, 13f);
-            p.Do("wait 0.2", "touch 400 240", "touch 460 240", "untouch");
+            p.Do("wait 0.2", "touch 400 240", "touch 460 240");
             SmoothFollow follow = camera.GetComponent<SmoothFollow>();
-            Assert.True(follow.RotationY > 0);
+            float rotation = follow.RotationY;
+            p.Do("wait 0.3", "untouch");
+            Assert.True(rotation > 0);
+            // A finger held still leaves the camera still.
+            Assert.Equal(rotation, follow.RotationY);
             p.Do("touch 300 240 500 240", "touch 250 240 550 240", "untouch");
             Assert.Equal(9f, follow.distance, 3);
         }
@@ -123,6 +127,7 @@ namespace Tests
         {
             Player p = new Player().WildPlay().Tutorial().Do("wait 10");
             Charactor enemy = Player.Enemy();
+            int long0s = Object.FindObjectsOfType<Charactor>().Count(c => c.name.StartsWith("long0"));
             p.KillAhead(enemy).Do("wait 0.1", "press OK");
             Assert.Contains("Eat = 0.00", p.Screen());
             int hunger = Player.Me.PlayerStats.curHunger, xp = UserPrefs.CurrentLevelXP, meat = UserPrefs.total_meat_num;
@@ -134,6 +139,13 @@ namespace Tests
             Assert.DoesNotContain(QuestManager.Instance().threequests, q => q.Detail == "Eat a body");
             p.Do("wait 2.1");
             Assert.True(enemy == null);
+            // A body left behind is removed within the 4 s before its replacement, which still comes.
+            enemy = Player.Enemy();
+            p.Do("press OK").KillAhead(enemy);
+            Player.Me.transform.position += new Vector3(0, 0, -100);
+            p.Do("wait 4");
+            Assert.True(enemy == null);
+            Assert.Equal(long0s, Object.FindObjectsOfType<Charactor>().Count(c => c.name.StartsWith("long0")));
         }
 
         [Fact]

@@ -48,6 +48,14 @@ namespace Tests
             UserPrefs.mode = MainMenu.Mode.Adventure;
             quests.QuestCheck(Quests.QuestType.FindTypeQuest, "RedRushroom");
             Assert.Equal(1, quests.threequests[0].NumberOfObject);
+
+            // One event that completes two fixed quests takes the next two, and counts both.
+            string kill = JsonMapper.ToJson(new Quests.Quest { type = Quests.QuestType.KillTypeQuest, Detail = "Kill", ObjectName = "long0", NumberOfObject = 1, Exp = 5 });
+            p = new Player(Player.Saved("QuestData", kill.Replace("long0", "long1") + "|" + kill + "|" + kill)).WildPlay().Tutorial();
+            QuestManager.Instance().QuestCheck(Quests.QuestType.KillTypeQuest, "long0(Clone)");
+            p.Do("wait 0.1");
+            Assert.Equal(new[] { "Eat a body", "Use a power attack" }, QuestManager.Instance().threequests.Skip(1).Select(q => q.Detail));
+            Assert.Equal(2, UserPrefs.QuestCompleted);
         }
 
         [Fact]

@@ -338,7 +338,7 @@ namespace CTRL
             QuestKillDataSend();
 
             //새로운 객체 생성 잠시 딜레이 시간주기
-            Invoke("initNewAndDestroyOld", 4f);
+            initNewAndDestroyOld();
 
             CancelInvoke("DestroyHealthSystem");
             Destroy(healthSystem.transform.parent.gameObject);
@@ -357,12 +357,13 @@ namespace CTRL
 
         /// <summary>
         /// The spawner is found by name: "X(Clone)" looks for "XArea", which must exist and carry a
-        /// Spawner.
+        /// Spawner. The spawner waits the 4 seconds, so the new one comes even if the body is
+        /// eaten or removed before then.
         /// </summary>
         private void initNewAndDestroyOld()
         {
             //새로운 객체 생성
-            GameObject.Find(this.gameObject.name.Replace("(Clone)", string.Empty) + "Area").GetComponent<Spawner>().CreateOne();
+            GameObject.Find(this.gameObject.name.Replace("(Clone)", string.Empty) + "Area").GetComponent<Spawner>().Invoke("CreateOne", 4f);
         }
 
         /// <summary>

@@ -687,7 +687,7 @@ namespace CTRL
             if (hit.transform.tag.Equals("Terrain"))
             {
                 b = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
-                b.eulerAngles = new Vector3(b.eulerAngles.x, b.eulerAngles.y, transform.rotation.z);
+                b.eulerAngles = new Vector3(b.eulerAngles.x, b.eulerAngles.y, transform.eulerAngles.z);
                 // The tilt eases toward the slope normal rather than snapping, so small bumps do
                 // not jitter the body.
                 transform.rotation = Quaternion.Lerp(transform.rotation, b, Time.deltaTime * 3f);
@@ -725,10 +725,10 @@ namespace CTRL
         private void ResetCameraRotationOnMove()
         {
             // Eases the camera's orbit angle back toward 0 at 25 degrees per second while moving
-            // forward.
-            if (CameraSmoothFollow.RotationY > 0.0)
+            // forward, and snaps it to 0 within a degree.
+            if (CameraSmoothFollow.RotationY >= 1.0)
                 CameraSmoothFollow.RotationY -= 25f * Time.deltaTime;
-            else if (CameraSmoothFollow.RotationY < 0.0)
+            else if (CameraSmoothFollow.RotationY <= -1.0)
                 CameraSmoothFollow.RotationY += 25f * Time.deltaTime;
             else if (CameraSmoothFollow.RotationY < 1.0 && CameraSmoothFollow.RotationY > -1.0)
                 CameraSmoothFollow.RotationY = 0.0f;
@@ -878,8 +878,8 @@ namespace CTRL
         }
 
         /// <summary>
-        /// Stopping and waiting one frame before Simulate(0) restarts the effect from the start
-        /// instead of leaving it partly played. Hiding is then scheduled again for the full
+        /// Stopping and waiting one frame before Simulate(0) and Play restarts the effect from the
+        /// start instead of leaving it partly played. Hiding is then scheduled again for the full
         /// duration.
         /// </summary>
         private IEnumerator RestartLevelUp()
@@ -889,6 +889,7 @@ namespace CTRL
             levelUp.Stop();
             yield return null;
             levelUp.Simulate(0f);
+            levelUp.Play();
             Invoke("HideLevelUp", levelUp.duration + 0.1f);
         }
 

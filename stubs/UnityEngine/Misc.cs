@@ -155,6 +155,7 @@ namespace UnityEngine
         public float simulated;
 
         public void Stop() { }
+        public void Play() { }
         public void Simulate(float t) { simulated = t; }
     }
 

@@ -401,13 +401,6 @@ namespace UnityEngine
             return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
         }
 
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 v = parentTransform == null ? vector : parentTransform.InverseTransformVector(vector);
-            v = Quaternion.Inverse(localRotation) * v;
-            return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
-        }
-
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
             localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
