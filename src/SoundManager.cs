@@ -401,11 +401,11 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
 
     public void ChangeAllSountVolumn(float volumn)
     {
-        // Volume goes to every collected source except the background one, whose volume is the
-        // music volume.
+        // Volume goes to the same sources that AllOtherEffectOn_Off mutes: every collected one
+        // except those named like the background source, whose volume is the music volume.
         for (int i = 0; i < AllOtherSoundEffect.Length; i++)
         {
-            if (AllOtherSoundEffect[i] != BackgroundSoundSource)
+            if (!AllOtherSoundEffect[i].name.Contains(BackgroundSoundSource.name))
                 AllOtherSoundEffect[i].volume = volumn;
         }
 
