@@ -59,7 +59,7 @@ namespace CTRL
         private Collider[] colliders;
         private RaycastHit hit;
         private Ray ray;
-        private Quaternion b;
+        private Quaternion slopeRotation;
 
         private void Awake()
         {
@@ -116,12 +116,8 @@ namespace CTRL
                     PlayerMovement(_Move);
                 smoothTransition();
                 // Stamina refills whenever the player stands still or is not sprinting.
-                switch (_Move.y == 0.0f || !_collisionSystem.isSprint)
-                {
-                    case true:
-                        IncreasePlayerStamina();
-                        break;
-                }
+                if (_Move.y == 0.0f || !_collisionSystem.isSprint)
+                    IncreasePlayerStamina();
                 if (_Move.y == 0.0f)
                 {
                     if (_collisionSystem.isSprint)
@@ -204,11 +200,11 @@ namespace CTRL
         {
             // Progress stops at maxEatUnits. The slider shows the 0 to 1 fraction, e.g. 1.5 of 2
             // shows 0.75.
-            if (CurrentEatUnits < (double)maxEatUnits)
+            if (CurrentEatUnits < maxEatUnits)
             {
                 CurrentEatUnits += value;
                 UIReferenceManager.Instance().GetButtonReferance("Eat").GetComponent<Slider>().value = CurrentEatUnits / maxEatUnits;
-                if (CurrentEatUnits >= (double)maxEatUnits)
+                if (CurrentEatUnits >= maxEatUnits)
                 {
                     CurrentEatUnits = maxEatUnits;
                     eating = false;
@@ -270,11 +266,11 @@ namespace CTRL
 
         private void IncreaseInDrinkProgress(float value)
         {
-            if (CurrentEatUnits < (double)maxEatUnits)
+            if (CurrentEatUnits < maxEatUnits)
             {
                 CurrentEatUnits += value;
-                UIReferenceManager.Instance().GetButtonReferance("Drink").GetComponent<Slider>().value = CurrentEatUnits / (float)maxEatUnits;
-                if (CurrentEatUnits >= (double)maxEatUnits)
+                UIReferenceManager.Instance().GetButtonReferance("Drink").GetComponent<Slider>().value = CurrentEatUnits / maxEatUnits;
+                if (CurrentEatUnits >= maxEatUnits)
                 {
                     CurrentEatUnits = maxEatUnits;
                     drinking = false;
@@ -287,7 +283,7 @@ namespace CTRL
         private void ResetDrinking()
         {
             // Full drink XP only when thirst is below half of its maximum; otherwise half XP.
-            if (PlayerStats.curThirst < (double)(PlayerStats.maxThirst / 2.0))
+            if (PlayerStats.curThirst < PlayerStats.maxThirst / 2f)
                 levelManager.IncreaseInXp(Constants.Instance().XpByDrink);
             else
                 levelManager.IncreaseInXp(Constants.Instance().XpByDrink / 2);
@@ -317,7 +313,7 @@ namespace CTRL
             {
                 isAttacking = true;
                 Attack(UserPrefs.CalDamage());
-                if (_Move.y > 0.800000011920929)
+                if (_Move.y > 0.8f)
                 {
                     switch (UnityEngine.Random.Range(0, 2))
                     {
@@ -345,7 +341,7 @@ namespace CTRL
                     }
                 }
             }
-            else if (_Move.y > 0.800000011920929)
+            else if (_Move.y > 0.8f)
             {
                 switch (UnityEngine.Random.Range(0, 3))
                 {
@@ -416,7 +412,7 @@ namespace CTRL
             }
             if (source.Contains("PowerAttack"))
             {
-                GameObject gameObject1 = GameObject.FindWithTag("InGameHud");
+                GameObject hud = GameObject.FindWithTag("InGameHud");
                 // Only the first enemy found within 12 units is used, because of the break below;
                 // with no enemy in range nothing is spent and the camera is untouched.
                 foreach (Collider collider in Physics.OverlapSphere(transform.position, 12f))
@@ -435,7 +431,7 @@ namespace CTRL
                             MyTools.Singleton<SaveManager>.Instance().SetInt("PowerAttack", UserPrefs.PowerAttack);
                             GameManager.Instance().SpecialAttackButtons();
                         }
-                        placePointonBody(gameObject1, collider.gameObject, "p1");
+                        placePointonBody(hud, collider.gameObject, "p1");
                         // Movement is zeroed and applied once so the player stands still while the
                         // camera swings to the target.
                         _Move.y = 0.0f;
@@ -505,14 +501,14 @@ namespace CTRL
             Invoke("CanclePoundAttack", 0.1f);
         }
 
-        private void placePointonBody(GameObject hud, GameObject c, string value)
+        private void placePointonBody(GameObject hud, GameObject enemy, string value)
         {
-            GameObject gameObject = UIReferenceManager.Instance().Instantiate("UIPrefabs/PowerAttackTarget");
-            gameObject.transform.SetParent(hud.transform);
-            gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-            gameObject.GetComponent<PowerAttackTarget>().inSidePlacement = value;
-            gameObject.GetComponent<PowerAttackTarget>().Target = c.gameObject;
-            LockedObject = c.gameObject;
+            GameObject mark = UIReferenceManager.Instance().Instantiate("UIPrefabs/PowerAttackTarget");
+            mark.transform.SetParent(hud.transform);
+            mark.transform.localScale = Vector3.one;
+            mark.GetComponent<PowerAttackTarget>().inSidePlacement = value;
+            mark.GetComponent<PowerAttackTarget>().Target = enemy;
+            LockedObject = enemy;
         }
 
         public void CanclePoundAttack()
@@ -536,9 +532,9 @@ namespace CTRL
             Invoke("DisableClaw", 1.5f);
             // Pulls the player to within 6 units of the locked enemy; e.g. 10 units away moves 4
             // along the line. ResetPounceAttack then sets the position to the enemy's own.
-            Vector3 vector3 = LockedObject.transform.position - transform.position;
-            if (vector3.magnitude > 6.0)
-                transform.position += vector3.normalized * (vector3.magnitude - 6f);
+            Vector3 toTarget = LockedObject.transform.position - transform.position;
+            if (toTarget.magnitude > 6.0)
+                transform.position += toTarget.normalized * (toTarget.magnitude - 6f);
             QuestManager.Instance().QuestCheck(QuestType.Task, "PowerAttack", 1);
             ResetPounceAttack();
         }
@@ -579,7 +575,7 @@ namespace CTRL
                 if (!UserPrefs.isPowerAttackFinished)
                     t.SetActive(false);
                 else
-                    Destroy(t.gameObject, 1f);
+                    Destroy(t, 1f);
             }
         }
 
@@ -652,7 +648,7 @@ namespace CTRL
             }
             // Input below 0.1 on both axes counts as standing still, and only then can the player
             // drag the camera.
-            if (Mathf.Abs(Direction.x) < 0.100000001490116 && Mathf.Abs(Direction.y) < 0.100000001490116)
+            if (Mathf.Abs(Direction.x) < 0.1f && Mathf.Abs(Direction.y) < 0.1f)
             {
                 Camera.main.GetComponent<TouchCamera>().enabled = true;
                 SoundManager.Instance().playAnimalSound("Stop");
@@ -686,11 +682,11 @@ namespace CTRL
                 return;
             if (hit.transform.tag.Equals("Terrain"))
             {
-                b = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
-                b.eulerAngles = new Vector3(b.eulerAngles.x, b.eulerAngles.y, transform.eulerAngles.z);
+                slopeRotation = Quaternion.FromToRotation(transform.up, hit.normal) * transform.rotation;
+                slopeRotation.eulerAngles = new Vector3(slopeRotation.eulerAngles.x, slopeRotation.eulerAngles.y, transform.eulerAngles.z);
                 // The tilt eases toward the slope normal rather than snapping, so small bumps do
                 // not jitter the body.
-                transform.rotation = Quaternion.Lerp(transform.rotation, b, Time.deltaTime * 3f);
+                transform.rotation = Quaternion.Lerp(transform.rotation, slopeRotation, Time.deltaTime * 3f);
             }
             else
                 transform.localEulerAngles = new Vector3(0.0f, transform.localEulerAngles.y, 0.0f);
@@ -698,7 +694,7 @@ namespace CTRL
 
         private void PlayWaterEffect(float value)
         {
-            if (!(WaterEffect != null))
+            if (WaterEffect == null)
                 return;
             if (value > 0.0 && _collisionSystem.canDrink)
                 WaterEffect.SetActive(true);
@@ -708,15 +704,15 @@ namespace CTRL
 
         private void ShowRunEffect(float value)
         {
-            if (!(FootEffect != null))
+            if (FootEffect == null)
                 return;
             if (value > 0.0)
             {
                 FootEffect.SetActive(true);
                 // Converts degrees to radians, which particle start rotation expects, so the dust
                 // lines up with the heading.
-                FootEffect.GetComponent<ParticleSystem>().startRotation = transform.eulerAngles.y * 0.0174532923847437f;
-                FootEffect.transform.GetChild(0).GetComponent<ParticleSystem>().startRotation = transform.eulerAngles.y * 0.0174532923847437f;
+                FootEffect.GetComponent<ParticleSystem>().startRotation = transform.eulerAngles.y * Mathf.Deg2Rad;
+                FootEffect.transform.GetChild(0).GetComponent<ParticleSystem>().startRotation = transform.eulerAngles.y * Mathf.Deg2Rad;
             }
             else
                 FootEffect.SetActive(false);
