@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using MyTools;
 
 /// <summary>
@@ -24,10 +23,6 @@ public class GameManager:MonoSingleton<GameManager> {
 
     GameState gamestate;
     GameOverType overtype;
-
-    Dictionary<string,int> btnMap;
-
-    static Dictionary<string,int> killStreaks;
 
     public GameObject Player;
 

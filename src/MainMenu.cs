@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using MyTools;
 
 /// <summary>
@@ -38,8 +37,6 @@ public class MainMenu : MonoSingleton<MainMenu> {
     public GameObject settingBtn;
 
     public GameObject moregameBtn;
-
-    static Dictionary<string,int> menuCounts;
 
     void Awake() {
         // OnGameStart makes saved prefs load once per launch, not again each time the menu scene

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 using CTRL;
 using MyTools;
 
@@ -18,8 +17,6 @@ public class PopUp : MonoBehaviour
     public Text Total_Meat;
     public int Value;
     public Text Xp;
-
-    private static Dictionary<string, int> co;
 
     void BuyWithMeats()
     {

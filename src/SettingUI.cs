@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 
@@ -6,8 +5,6 @@ public class SettingUI : MonoBehaviour
 {
     public Slider soundSld;
     public Slider musicSld;
-
-    static Dictionary<string, int> cv;
 
     /// <summary>
     /// Runs every time the panel opens, so the sliders always start from the saved volumes rather

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Persistent sound singleton holding the effect, running and background sources and the saved mute
@@ -105,55 +104,17 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
     }
 
     /// <summary>
-    /// The name-to-case table is built on first use and shared as static across instances.
-    /// </summary>
-    static Dictionary<string, int> animalsoundMap;
-    /// <summary>
     /// A null or unknown name plays nothing; known names play only if the source is idle and the
     /// clip is assigned.
     /// </summary>
     public void playAnimalSound(string Value)
     {
-
-        string str = Value;
-
-        if (str == null)
-            return;
-
-        if (animalsoundMap == null)
+        // Tyrannosaurus and Triceratops have cases that do nothing.
+        if (Value != null)
         {
-            animalsoundMap = new Dictionary<string, int>()
+            switch (Value)
             {
-                {"Attack",  0},
-                {"long0",  1},
-                {"long1",  2},
-                {"long2",  3},
-                {"long3",  4},
-                {"long4",  5},
-                {"long5",  6},
-                {"Roar",  7},
-                {"Water",  8},
-                {"Drink",  9},
-                {"Eat",  10},
-                {"long6",  11},
-                {"long7",  12},
-                {"long8",  13},
-                {"long9",  14},
-                {"Tyrannosaurus",  15},
-                {"RunFast",  16},
-                {"Run",  17},
-                {"Stop",  18},
-                {"Triceratops",  19}
-
-            };
-        }
-        int ivalue;
-        // Tyrannosaurus and Triceratops map to cases that do nothing.
-        if (animalsoundMap.TryGetValue(str, out ivalue))
-        {
-            switch (ivalue)
-            {
-                case 0:
+                case "Attack":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (Attack)
@@ -163,7 +124,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 1:
+                case "long0":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long0)
@@ -173,7 +134,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 2:
+                case "long1":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long1)
@@ -183,7 +144,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 3:
+                case "long2":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long2)
@@ -193,7 +154,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 4:
+                case "long3":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long3)
@@ -203,7 +164,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 5:
+                case "long4":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long4)
@@ -213,7 +174,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 6:
+                case "long5":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long5)
@@ -223,7 +184,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 7:
+                case "Roar":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (Roar)
@@ -233,7 +194,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 8:
+                case "Water":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (WaterSplash)
@@ -243,7 +204,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 9:
+                case "Drink":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (WaterSound)
@@ -253,7 +214,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 10:
+                case "Eat":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (Eat)
@@ -263,7 +224,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 11:
+                case "long6":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long6)
@@ -273,7 +234,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 12:
+                case "long7":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long7)
@@ -284,7 +245,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
 
                     }
                     break;
-                case 13:
+                case "long8":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long8)
@@ -294,7 +255,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 14:
+                case "long9":
                     if (!gamePlayEffectsSource.isPlaying)
                     {
                         if (long9)
@@ -304,10 +265,10 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 15:
+                case "Tyrannosaurus":
 
                     break;
-                case 16:
+                case "RunFast":
                     // Running sounds use their own source, so footsteps and effects do not block
                     // each other.
                     if (!RunAudioSource.isPlaying)
@@ -319,7 +280,7 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 17:
+                case "Run":
                     if (!RunAudioSource.isPlaying)
                     {
                         if (Trot)
@@ -329,11 +290,11 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
                         }
                     }
                     break;
-                case 18:
+                case "Stop":
                     // Stop only clears the clip; a sound already playing is not stopped here.
                     RunAudioSource.clip = null;
                     break;
-                case 19:
+                case "Triceratops":
 
                     break;
             }
@@ -343,45 +304,28 @@ public class SoundManager : MyTools.MonoSingleton<SoundManager>
 
 
 
-    static Dictionary<string, int> soundeffectMap;
     /// <summary>
     /// Shared effects play with PlayOneShot and are dropped if the source is busy, so a quest sound
     /// can be missed during another effect.
     /// </summary>
     public void playGameEffectSound(string Value)
     {
-        string str = Value;
-
-        if (!string.IsNullOrEmpty(str))
+        if (!string.IsNullOrEmpty(Value))
         {
-
-            if (soundeffectMap == null)
+            switch (Value)
             {
-                soundeffectMap = new Dictionary<string, int>(3)
-                {
-                    {"LevelUp",  0},
-                    {"QuestComplete",  1},
-                    {"Click",  2}
-                };
-            }
-            int ivalue;
-            if (soundeffectMap.TryGetValue(str, out ivalue))
-            {
-                switch (ivalue)
-                {
-                    case 0:
-                        if (!gamePlayEffectsSource.isPlaying)
-                            gamePlayEffectsSource.PlayOneShot(levelUp);
-                        break;
-                    case 1:
-                        if (!gamePlayEffectsSource.isPlaying)
-                            gamePlayEffectsSource.PlayOneShot(QuestComplete);
-                        break;
-                    case 2:
-                        if (!gamePlayEffectsSource.isPlaying)
-                            gamePlayEffectsSource.PlayOneShot(ButtonPress);
-                        break;
-                }
+                case "LevelUp":
+                    if (!gamePlayEffectsSource.isPlaying)
+                        gamePlayEffectsSource.PlayOneShot(levelUp);
+                    break;
+                case "QuestComplete":
+                    if (!gamePlayEffectsSource.isPlaying)
+                        gamePlayEffectsSource.PlayOneShot(QuestComplete);
+                    break;
+                case "Click":
+                    if (!gamePlayEffectsSource.isPlaying)
+                        gamePlayEffectsSource.PlayOneShot(ButtonPress);
+                    break;
             }
         }
     }
