@@ -20,7 +20,7 @@ public class TouchCamera : MonoBehaviour
     {
         if (!this.component)
         {
-            this.component = base.GetComponent<SmoothFollow>();
+            this.component = GetComponent<SmoothFollow>();
         }
     }
     public void TouchActive()
@@ -48,13 +48,13 @@ public class TouchCamera : MonoBehaviour
 			// applies from the next frame.
 			if ((this.oldTouchPositions[0] == null) || (this.oldTouchPositions[1] != null))
 			{
-				this.oldTouchPositions[0] = new Vector2Value(Input.GetTouch(0).position);
+				this.oldTouchPositions[0] = Input.GetTouch(0).position;
 				this.oldTouchPositions[1] = null;
 			}
 			else
 			{
                 // cameraPixel is computed here but nothing in this file reads it.
-                cameraPixel = new Vector2((float)base.GetComponent<Camera>().pixelWidth, (float)base.GetComponent<Camera>().pixelHeight);
+                cameraPixel = new Vector2(GetComponent<Camera>().pixelWidth, GetComponent<Camera>().pixelHeight);
 				this.temp = Input.GetTouch(0).position;
 				if(RectTransformUtility.ScreenPointToLocalPointInRectangle(TouchBox, temp, camera, out insidePoints))
                 {
@@ -64,12 +64,12 @@ public class TouchCamera : MonoBehaviour
                         this.component.rotationDamping = 10f;
                         // The offset is measured from the last frame's touch, so a finger held
                         // still leaves the camera still.
-                        this.component.RotationY += (temp.x - this.oldTouchPositions[0].value.x) / 60f;
+                        this.component.RotationY += (temp.x - this.oldTouchPositions[0].Value.x) / 60f;
                         // Height only moves while inside 1..15 and is then clamped, so an
                         // overshoot cannot stick outside the range.
                         if ((this.component.height >= 1f) && (this.component.height <= 15f))
                         {
-                            this.component.height += (this.oldTouchPositions[0].value.y - temp.y) / 60f;
+                            this.component.height += (this.oldTouchPositions[0].Value.y - temp.y) / 60f;
                         }
                         if (this.component.height <= 1f)
                         {
@@ -79,7 +79,7 @@ public class TouchCamera : MonoBehaviour
                         {
                             this.component.height = 15f;
                         }
-                        this.oldTouchPositions[0] = new Vector2Value(temp);
+                        this.oldTouchPositions[0] = temp;
                     }
                 }
 			}
@@ -89,15 +89,15 @@ public class TouchCamera : MonoBehaviour
 			// The first frame with two fingers only records the pinch baseline.
 			if ((this.oldTouchPositions[1] == null))
 			{
-				this.oldTouchPositions[0] = new Vector2Value(Input.GetTouch(0).position);
-				this.oldTouchPositions[1] = new Vector2Value(Input.GetTouch(1).position);
-				this.temp = this.oldTouchPositions[0].value - this.oldTouchPositions[1].value;
+				this.oldTouchPositions[0] = Input.GetTouch(0).position;
+				this.oldTouchPositions[1] = Input.GetTouch(1).position;
+				this.temp = this.oldTouchPositions[0].Value - this.oldTouchPositions[1].Value;
 				this.oldTouchVector = this.temp;
 				this.oldTouchDistance = this.oldTouchVector.magnitude;
 			}
 			else
 			{
-                cameraPixel = new Vector2((float)base.GetComponent<Camera>().pixelWidth, (float)base.GetComponent<Camera>().pixelHeight);
+                cameraPixel = new Vector2(GetComponent<Camera>().pixelWidth, GetComponent<Camera>().pixelHeight);
 				Vector2[] touchArray = new Vector2[] { Input.GetTouch(0).position, Input.GetTouch(1).position };
 				this.temp = touchArray[0] - touchArray[1];
 				float touchDistance = this.temp.magnitude;
@@ -122,8 +122,8 @@ public class TouchCamera : MonoBehaviour
                         }
                         // Baselines advance only when the pinch is inside the box, so a pinch
                         // outside keeps the old spacing.
-                        this.oldTouchPositions[0] = new Vector2Value(touchArray[0]);
-                        this.oldTouchPositions[1] = new Vector2Value(touchArray[1]);
+                        this.oldTouchPositions[0] = touchArray[0];
+                        this.oldTouchPositions[1] = touchArray[1];
                         this.oldTouchVector = this.temp;
                         this.oldTouchDistance = touchDistance;
                     }
@@ -134,25 +134,6 @@ public class TouchCamera : MonoBehaviour
 
 	}
 
-	private Vector2Value[] oldTouchPositions = new Vector2Value[2];
-
-	/// <summary>
-	/// Nullable-like holder for a Vector2; the array slots use null to mean "no touch recorded".
-	/// </summary>
-	private class Vector2Value
-	{
-		public Vector2 value;
-		public bool HasValue;
-
-		public Vector2Value(Vector2 value)
-		{
-			this.value = value;
-			this.HasValue = true;
-		}
-
-		public Vector2Value()
-		{
-			this.HasValue = false;
-		}
-	}
+	// A null slot means no touch is recorded.
+	private Vector2?[] oldTouchPositions = new Vector2?[2];
 }
