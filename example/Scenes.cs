@@ -291,7 +291,7 @@ namespace Example
             // Spawner areas, each with its blip on the big map.
             Vector3[] areas = { new Vector3(400, 0, 392), new Vector3(440, 0, 380), new Vector3(360, 0, 380) };
             LevelMap map = ui.Map.GetComponent<LevelMap>();
-            map.maps = new LevelMap.TTTMap[Animals.Length];
+            map.maps = new LevelMap.AreaBlip[Animals.Length];
             for (int i = 0; i < Animals.Length; i++)
             {
                 GameObject area = Obj(Animals[i] + "Area", null, areas[i].x, areas[i].y, areas[i].z);
@@ -301,7 +301,7 @@ namespace Example
                 spawner.num = i == 0 ? 2 : 1;
                 spawner.level = i + 1;
                 spawner.range = 10;
-                map.maps[i] = new LevelMap.TTTMap { area = area.transform, blip = (RectTransform)map.Map.Find(Animals[i] + "Blip") };
+                map.maps[i] = new LevelMap.AreaBlip { area = area.transform, blip = (RectTransform)map.Map.Find(Animals[i] + "Blip") };
             }
         }
 

@@ -31,7 +31,7 @@ public class GameManager:MonoSingleton<GameManager> {
     /// <summary>
     /// Enemies left to defeat in Battle. Start spawns three through InitBattleEnemy.
     /// </summary>
-    int num = 3;
+    int enemiesLeft = 3;
 
     public GameObject miniMap;
 
@@ -150,8 +150,8 @@ public class GameManager:MonoSingleton<GameManager> {
 
         }else if (UserPrefs.mode == MainMenu.Mode.Battle) {
             if (enemyname.Contains(UserPrefs.selectedAnimal)) {
-                num--;
-                if (num <= 0) {
+                enemiesLeft--;
+                if (enemiesLeft <= 0) {
                     overtype = GameOverType.YouWin;
                     Invoke("ShowGameOver",delay);
                 }

@@ -9,13 +9,13 @@ using UnityEngine.UI;
 public class LevelMap : MonoBehaviour 
 {
     [System.Serializable]
-    public class TTTMap
+    public class AreaBlip
     {
         public Transform area;
         public RectTransform blip;
     }
     
-    public TTTMap[] maps;
+    public AreaBlip[] maps;
     public RectTransform Map;
     public Transform Player;      
     public RectTransform PlayerBlip;

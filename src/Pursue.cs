@@ -72,7 +72,7 @@ public class Pursue : NavMeshMovement
         return Utility.MovementUtility.State.Running;
     }
 
-    private Vector3 vector2;
+    private Vector3 targetVector;
     private NavMeshHit hit;
     /// <summary>
     /// Predicts where the target will be: its current position plus its last per-call displacement
@@ -82,9 +82,9 @@ public class Pursue : NavMeshMovement
     /// </summary>
     private Vector3 Target()
     {
-        vector2 = target.transform.position - gameObject.transform.position;
-        vector2.y = 0;
-        float distanceToTarget = vector2.magnitude;
+        targetVector = target.transform.position - gameObject.transform.position;
+        targetVector.y = 0;
+        float distanceToTarget = targetVector.magnitude;
         float speed = Velocity().magnitude;
 
         float targetDist = 0;
@@ -98,9 +98,9 @@ public class Pursue : NavMeshMovement
         }
         Vector3 prevTargetPosition = targetPosition;
         targetPosition = target.transform.position;
-        vector2 = targetPosition + ((targetPosition - prevTargetPosition) * targetDist);
+        targetVector = targetPosition + ((targetPosition - prevTargetPosition) * targetDist);
         // The height comes from the active terrain, so a Terrain must exist.
-        vector2.y = Terrain.activeTerrain.SampleHeight(vector2);
-        return vector2;
+        targetVector.y = Terrain.activeTerrain.SampleHeight(targetVector);
+        return targetVector;
     }
 }

@@ -349,9 +349,9 @@ namespace CTRL
 			this.transform.Find("NavObstacle").gameObject.SetActive(true);
             // The "Dead" tag is what EatObject and ActiveSpawnInRange check for.
             this.gameObject.tag = "Dead";
-			GameObject bloodSpruePrefeb = (GameObject)GameObject.Instantiate(ResourceManager.Instance().Load<GameObject>("Effects/bloodSpread"), this.transform.position, Quaternion.identity);
+			GameObject bloodSpread = (GameObject)GameObject.Instantiate(ResourceManager.Instance().Load<GameObject>("Effects/bloodSpread"), this.transform.position, Quaternion.identity);
             // Parented to the body, so the effect goes away with it.
-            bloodSpruePrefeb.transform.parent = this.gameObject.transform;
+            bloodSpread.transform.parent = this.gameObject.transform;
             GameManager.Instance().AddKillNum(this.gameObject.name);
         }
 
