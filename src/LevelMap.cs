@@ -66,7 +66,7 @@ public class LevelMap : MonoBehaviour
             xPosition = maps[i].area.position.x - TerrainObject.position.x;
             yPosition = maps[i].area.position.z - TerrainObject.position.z;
             maps[i].blip.anchoredPosition3D = new Vector3(xPosition / MonoSingleton<Constants>.Instance().terrainWidth * Map.rect.width, yPosition / MonoSingleton<Constants>.Instance().terrainLength * Map.rect.height, 0f);
-            maps[i].blip.localEulerAngles = new Vector3(0f, 0f, 0f);
+            maps[i].blip.localEulerAngles = Vector3.zero;
         }
     }
 }

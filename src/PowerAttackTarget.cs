@@ -38,30 +38,15 @@ public class PowerAttackTarget : MonoBehaviour {
     // Use this for initialization
     public void Start() {
         TargetMarkImage = GetComponent<Image>();
-        if (Target.transform.parent != null)
-        {
-            // The child's position is already in world space, with or without a parent; Update
-            // repeats the same two branches.
-            Tposition = Camera.main.WorldToScreenPoint(Target.transform.FindChild(inSidePlacement).transform.position);
-        }
-        else
-        {
-            Tposition = Camera.main.WorldToScreenPoint (Target.transform.FindChild (inSidePlacement).transform.position);
-        }
+        // The child's position is already in world space, with or without a parent.
+        Tposition = Camera.main.WorldToScreenPoint (Target.transform.FindChild (inSidePlacement).transform.position);
     }
 
     // Update is called once per frame
     public void Update() {
         if (Target != null)
         {
-            if (Target.transform.parent != null)
-            {
-                Tposition = Camera.main.WorldToScreenPoint(Target.transform.FindChild(inSidePlacement).transform.position);
-            }
-            else
-            {
-                Tposition = Camera.main.WorldToScreenPoint(Target.transform.FindChild(inSidePlacement).transform.position);
-            }
+            Tposition = Camera.main.WorldToScreenPoint(Target.transform.FindChild(inSidePlacement).transform.position);
 
 
 

@@ -118,7 +118,7 @@ public class RushroomSpawner : MyTools.MonoSingleton<RushroomSpawner> {
 
         // Snaps to the nearest navmesh point within 50 units; if none is found the raw point is
         // kept.
-        if (NavMesh.SamplePosition(pos, out hit, 50f, -1))
+        if (NavMesh.SamplePosition(pos, out hit, 50f, NavMesh.AllAreas))
         {
             pos = hit.position;
         }

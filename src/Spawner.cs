@@ -66,7 +66,7 @@ public class Spawner : MonoBehaviour {
 
             // If no navmesh point lies within `range`, the raw random point is used, which may be
             // off the mesh.
-            if (NavMesh.SamplePosition(pos, out hit, range, -1))
+            if (NavMesh.SamplePosition(pos, out hit, range, NavMesh.AllAreas))
             {
                 pos = hit.position;
             }

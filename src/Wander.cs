@@ -51,7 +51,7 @@ public class Wander : NavMeshMovement
     {
         Vector3 point = UnityEngine.Random.insideUnitSphere * wanderDistance + gameObject.transform.position;
         NavMeshHit hit;
-        if (NavMesh.SamplePosition(point, out hit, wanderDistance, -1))
+        if (NavMesh.SamplePosition(point, out hit, wanderDistance, NavMesh.AllAreas))
         {
             point = hit.position;
         }

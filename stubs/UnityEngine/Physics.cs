@@ -240,6 +240,8 @@ namespace UnityEngine
 
     public static class NavMesh
     {
+        public const int AllAreas = -1;
+
         // The nearest point on the terrain.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
