@@ -162,7 +162,7 @@ public class QuestManager : MyTools.MonoSingleton<QuestManager> {
 
     public void ResetQuest(int i )
 	{
-        Quests.Quest temp = threequests[i];
+        Quests.Quest quest = threequests[i];
         threequests.RemoveAt(i);
        // Once no more than three fixed quests remain beyond QuestCompleted, replacements come from
        // questsRandom instead of the fixed list.
@@ -179,16 +179,16 @@ public class QuestManager : MyTools.MonoSingleton<QuestManager> {
             indexs.RemoveAt(i);
 
             indexs.Add(rand);
-            temp.Copy( MyTools.MonoSingleton<Quests>.Instance().questsRandom[rand] );
+            quest.Copy( MyTools.MonoSingleton<Quests>.Instance().questsRandom[rand] );
         }
         else
         {
             // Fixed quests advance in list order; the next after QuestCompleted finished ones
             // starts three ahead because three are already active.
-            temp.Copy(MyTools.MonoSingleton<Quests>.Instance().quests[UserPrefs.QuestCompleted + 3]);
+            quest.Copy(MyTools.MonoSingleton<Quests>.Instance().quests[UserPrefs.QuestCompleted + 3]);
         }
-        threequests.Add(temp);
-        temp = null;
+        threequests.Add(quest);
+        quest = null;
         
 	}
 

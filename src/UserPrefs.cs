@@ -29,7 +29,7 @@ public class UserPrefs : MonoBehaviour
 
     public static string QuestData = string.Empty;
 
-    static string temp = string.Empty;
+    static string playerRecord = string.Empty;
 
     public static float sound_volume = 1;
     public static float music_volume = 1;
@@ -127,9 +127,9 @@ public class UserPrefs : MonoBehaviour
         FirstTimeGameRun = SaveManager.Instance().GetBool("FirstTimeGameRun",FirstTimeGameRun);
         day = SaveManager.Instance().GetInt("day", day);
         
-        // temp is overwritten with the empty string in Save, so "PlayerRecord" always ends up
-        // empty.
-        temp = SaveManager.Instance().GetString("PlayerRecord" , temp);
+        // playerRecord is overwritten with the empty string in Save, so "PlayerRecord" always ends
+        // up empty.
+        playerRecord = SaveManager.Instance().GetString("PlayerRecord" , playerRecord);
 
         PowerAttack = SaveManager.Instance().GetInt("PowerAttack" , PowerAttack);
         QuestData = SaveManager.Instance().GetString("QuestData" , QuestData);
@@ -175,7 +175,7 @@ public class UserPrefs : MonoBehaviour
     
     public static void Save ()
     {
-        temp = string.Empty;
+        playerRecord = string.Empty;
         
         
         SaveManager.Instance().SetInt("CurrentLevel",CurrentLevel);
@@ -187,7 +187,7 @@ public class UserPrefs : MonoBehaviour
         SaveManager.Instance().SetString("QuestData" , QuestData);
         SaveManager.Instance().SetInt("QuestCompleted", QuestCompleted);
         
-        SaveManager.Instance().SetString("PlayerRecord" , temp);
+        SaveManager.Instance().SetString("PlayerRecord" , playerRecord);
 
         SaveManager.Instance().SetBool("isMenuTutorialFinished" , isMenuTutorialFinished);
         SaveManager.Instance().SetBool("isTutorialFinished" , isTutorialFinished);
