@@ -726,7 +726,7 @@ namespace CTRL
                 CameraSmoothFollow.RotationY -= 25f * Time.deltaTime;
             else if (CameraSmoothFollow.RotationY <= -1.0)
                 CameraSmoothFollow.RotationY += 25f * Time.deltaTime;
-            else if (CameraSmoothFollow.RotationY < 1.0 && CameraSmoothFollow.RotationY > -1.0)
+            else
                 CameraSmoothFollow.RotationY = 0.0f;
         }
 
